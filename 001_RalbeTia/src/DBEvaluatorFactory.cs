@@ -1,0 +1,27 @@
+namespace RalbeTia
+{
+    using License;
+
+    public class DBEvaluatorFactory
+    {
+        static public DBEvaluator Create(OperationRequest request)
+        {
+            if (request is CheckRequest)
+                return new DBCodeCheck((CheckRequest)request);
+
+            if (request is ActivationRequest)
+                return new DBCodeActivator((ActivationRequest)request);
+
+            if (request is ReturnRequest)
+                return new DBCodeReturn((ReturnRequest)request);
+
+            if (request is ResetRequest)
+                return new DBCodeReset((ResetRequest)request);
+
+            if (request is LockRequest)
+                return new DBCodeLock((LockRequest)request);
+
+            return new DBNullEvaluator();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace GM
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    class EntgetTest
+    {
+    }
+}

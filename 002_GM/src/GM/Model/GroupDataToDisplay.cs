@@ -1,0 +1,35 @@
+using System.Windows.Forms;
+using ZwSoft.ZwCAD.DatabaseServices;
+using db = Library.ClrExtender;
+using st = Library.stringExtender;
+
+using Doc = ZWLibrary.Ed;
+
+namespace GM.Model
+{
+    public class GroupDataToDisplay
+    {
+        public ObjectId Id;
+        public string Description;
+        public string Name;
+        public bool Selectable;
+
+
+        public GroupDataToDisplay( 
+            ObjectId groupId,
+            Transaction tr )
+        {
+            Id = groupId;
+
+            // A non-Group object gives null here and leaves Name and Description null and
+            // Selectable false. Id is still set.
+            Group layer = tr.GetObject( groupId, OpenMode.ForRead ) as Group;
+
+            if( layer == null ) return;
+
+            Description = layer.Description;
+            Selectable = layer.Selectable;
+            Name = layer.Name;
+        }
+    }
+}

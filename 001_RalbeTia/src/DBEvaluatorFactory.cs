@@ -21,6 +21,9 @@ namespace RalbeTia
             if (request is LockRequest)
                 return new DBCodeLock((LockRequest)request);
 
+            if (request is FindRequest)
+                return new DBCodeFind((FindRequest)request);
+
             return new DBNullEvaluator();
         }
     }

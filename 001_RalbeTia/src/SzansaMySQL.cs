@@ -21,7 +21,7 @@ namespace RalbeTia
         {
             MySqlConnectionStringBuilder CONBuilder = new MySqlConnectionStringBuilder();
 
-            CONBuilder.Server = "203.0.113.10";
+            CONBuilder.Server = Environment.GetEnvironmentVariable("RALBETIA_DB_SERVER") ?? "203.0.113.10";
             CONBuilder.Port = 3306;
             CONBuilder.Database = "admin_codes_db";
             CONBuilder.UserID = "admin_user";
@@ -87,6 +87,7 @@ namespace RalbeTia
                 cmd.Parameters.Add("?Code", MySqlDbType.VarChar).Value = code;
 
                 MySqlDataReader dataReader = cmd.ExecuteReader();
+                record = new DBRecord();
                 while (dataReader.Read())
                 {
                     string recodedCode = dataReader["Code"].ToString();
@@ -160,7 +161,7 @@ namespace RalbeTia
             string query = "UPDATE `codes` SET `State` = 'Locked' WHERE `codes`.`Code` = ?Code";
             MySqlCommand cmd = new MySqlCommand(query, connection);
             cmd.Parameters.Add("?Code", MySqlDbType.VarChar).Value = code;
-            log("return", code);
+            log("lock", code);
             DBOperationStatus res = evaluate(cmd);
 
             return res;

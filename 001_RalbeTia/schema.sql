@@ -1,0 +1,22 @@
+-- The licence code database that SzansaMySQL reads and writes.
+CREATE DATABASE IF NOT EXISTS admin_codes_db CHARACTER SET utf8;
+CREATE USER IF NOT EXISTS 'admin_user'@'localhost' IDENTIFIED BY '<password>';
+CREATE USER IF NOT EXISTS 'admin_user'@'%' IDENTIFIED BY '<password>';
+GRANT ALL PRIVILEGES ON admin_codes_db.* TO 'admin_user'@'localhost';
+GRANT ALL PRIVILEGES ON admin_codes_db.* TO 'admin_user'@'%';
+USE admin_codes_db;
+CREATE TABLE IF NOT EXISTS codes (
+  Code VARCHAR(64) NOT NULL PRIMARY KEY,
+  PCID VARCHAR(255) NOT NULL DEFAULT '',
+  State VARCHAR(16) NOT NULL DEFAULT 'Free',
+  Start_Date DATETIME NULL,
+  PreviousLic VARCHAR(64) NOT NULL DEFAULT '',
+  HostName VARCHAR(255) NOT NULL DEFAULT '',
+  HostHash VARCHAR(64) NOT NULL DEFAULT ''
+);
+CREATE TABLE IF NOT EXISTS log (
+  Id INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  Time TIMESTAMP NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  Operation VARCHAR(64) NOT NULL,
+  Code VARCHAR(255) NOT NULL
+);

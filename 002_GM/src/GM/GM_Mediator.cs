@@ -6,7 +6,6 @@ namespace GM
     using ZwSoft.ZwCAD.ApplicationServices;
     using ZwSoft.ZwCAD.DatabaseServices;
     using ZwSoft.ZwCAD.EditorInput;
-    using ZwSoft.ZwCAD.GraphicsSystem;
 
     /// <summary>
     /// Central broadcast point that forwards update, create and erase notifications to the

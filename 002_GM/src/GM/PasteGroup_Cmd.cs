@@ -7,9 +7,7 @@ using ZwSoft.ZwCAD.EditorInput;
 using ZwSoft.ZwCAD.ApplicationServices;
 
 using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwCAD.Colors;
 using gmDatabase = ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.GraphicsInterface;
 
 
 namespace GM

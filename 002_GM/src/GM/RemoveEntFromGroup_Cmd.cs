@@ -3,7 +3,6 @@ using ZwSoft.ZwCAD.Runtime;
 using ZwSoft.ZwCAD.DatabaseServices;
 using ZwSoft.ZwCAD.EditorInput;
 using ZwSoft.ZwCAD.ApplicationServices;
-using ZwSoft.ZwCAD.Colors;
 using ZwSoft.ZwCAD.Geometry;
 using ZWLibrary;
 

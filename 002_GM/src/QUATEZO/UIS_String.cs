@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Text.RegularExpressions;
 
 
 namespace QUATEZO
@@ -29,6 +30,17 @@ namespace QUATEZO
             double myout;
             // Only a decimal point is allowed, so "-1", " 1" and "1e3" return false.
             return double.TryParse(val, NumberStyles.AllowDecimalPoint, format, out myout);
+        }
+
+        /// <summary>
+        /// Matches the whole text against a wildcard filter: '*' stands for any run of characters,
+        /// '?' for one. A null text matches nothing.
+        /// </summary>
+        public static bool WCMatch(this string val, string filter)
+        {
+            if (val == null) { return false; }
+            string pattern = "^" + Regex.Escape(filter).Replace("\\*", ".*").Replace("\\?", ".") + "$";
+            return Regex.IsMatch(val, pattern, RegexOptions.Singleline);
         }
     }
 }

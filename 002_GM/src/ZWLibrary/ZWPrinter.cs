@@ -6,6 +6,7 @@ namespace ZWLibrary
     using ZwSoft.ZwCAD.DatabaseServices;
     using ZwSoft.ZwCAD.EditorInput;
     using ZwSoft.ZwCAD.Runtime;
+    using Exception = System.Exception;
 
     /// <summary>
     /// Writes values to the active editor's command line.

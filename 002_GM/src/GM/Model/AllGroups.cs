@@ -4,11 +4,7 @@ using ZwSoft.ZwCAD.DatabaseServices;
 
 using Cadexception = ZwSoft.ZwCAD.Runtime.Exception;
 using Exception = System.Exception;
-using CAD = ZWLibrary.CAD;
-using Doc = ZWLibrary.Doc;
-using Ed = ZWLibrary.Ed;
 using ZwSoft.ZwCAD.EditorInput;
-using Exception_ES = ZWLibrary.Exception_ES;
 
 using ZWLibrary;
 

@@ -1,9 +1,7 @@
 using System.Windows.Forms;
 using ZwSoft.ZwCAD.DatabaseServices;
-using db = Library.ClrExtender;
-using st = Library.stringExtender;
+using st = QUATEZO.stringExtender;
 
-using Doc = ZWLibrary.Ed;
 
 namespace GM.Model
 {

@@ -7,8 +7,7 @@ using ZwSoft.ZwCAD.Windows;
 
 using GM.Services;
 using ZWLibrary;
-using db = Library.ClrExtender;
-using st = Library.stringExtender;
+using st = QUATEZO.stringExtender;
 
 
 namespace GM.Properties

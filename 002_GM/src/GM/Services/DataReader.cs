@@ -62,7 +62,7 @@ namespace GM.Services
             var data = GetGroups();
             // Reads all groups first, then keeps those whose names match the wildcard. The result
             // is a new list.
-            return new Model.GroupsDataToDisplay( data.FindAll( n => Library.stringExtender.WCMatch( n.Name, filter ) ) );
+            return new Model.GroupsDataToDisplay( data.FindAll( n => QUATEZO.stringExtender.WCMatch( n.Name, filter ) ) );
 
         }
     }

@@ -25,7 +25,7 @@ namespace ZwCADStandIn
         private delegate int NativeCommand(IntPtr resultBuffer);
         private static NativeCommand _native = RunNative;
 
-        [DllImport("zwcad", EntryPoint = "zw_set_command_runner")]
+        [DllImport("libzwcad.so", EntryPoint = "zw_set_command_runner")]
         private static extern void SetCommandRunner(NativeCommand runner);
 
         static CommandLine()

@@ -108,3 +108,46 @@ namespace GM.Tests
         }
     }
 }
+
+namespace GM.Tests
+{
+    using System;
+    using System.Reflection;
+    using System.Windows.Forms;
+
+    static class Palette
+    {
+        /// <summary>
+        /// Opens a drawing and the palette on it, as a user does with GroupManager:Panel.
+        /// </summary>
+        public static void Open(string drawing = Cad.Sample)
+        {
+            Cad.Open(drawing);
+            Cad.Run("GroupManager:Panel");
+        }
+
+        public static void Click(string name)
+        {
+            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Cad.Find<Control>(name), new object[] { EventArgs.Empty });
+        }
+
+        /// <summary>
+        /// Clicks the first group's name (the grid raises SelectionChanged), then adds the others
+        /// to the selection.
+        /// </summary>
+        public static void SelectRows(params string[] names)
+        {
+            Cad.Grid.CurrentCell = Cell(names[0], "Name");
+            foreach (string name in names) { Cell(name, "Name").Selected = true; }
+        }
+
+        public static DataGridViewCell Cell(string group, string column)
+        {
+            foreach (DataGridViewRow row in Cad.Grid.Rows)
+            {
+                if (group.Equals(row.Cells["Name"].Value)) { return row.Cells[column]; }
+            }
+            return null;
+        }
+    }
+}

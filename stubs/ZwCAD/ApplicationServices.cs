@@ -58,8 +58,8 @@ namespace ZwSoft.ZwCAD.ApplicationServices
         public Document Open(string path)
         {
             Document doc = new Document(Drawing.Read(path));
-            if (DocumentCreated != null) { DocumentCreated(this, new DocumentCollectionEventArgs(doc)); }
             MdiActiveDocument = doc;
+            if (DocumentCreated != null) { DocumentCreated(this, new DocumentCollectionEventArgs(doc)); }
             if (DocumentActivated != null) { DocumentActivated(this, new DocumentCollectionEventArgs(doc)); }
             return doc;
         }

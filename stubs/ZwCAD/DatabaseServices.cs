@@ -143,6 +143,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         public ObjectId AppendEntity(Entity entity)
         {
             Db.Add(entity);
+            Db.Appended(entity);
             return entity.ObjectId;
         }
     }
@@ -195,8 +196,10 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 
         public ObjectId SetAt(string key, DBObject value)
         {
-            if (value.Db == null) { Db.Add(value); }
+            bool added = value.Db == null;
+            if (added) { Db.Add(value); }
             _entries[key] = value.ObjectId;
+            if (added) { Db.Appended(value); }
             return value.ObjectId;
         }
 
@@ -310,8 +313,9 @@ namespace ZwSoft.ZwCAD.DatabaseServices
             obj.Db = this;
             obj.Handle = new Handle(_objects.Count + 1);
             _objects.Add(obj);
-            Raise(ObjectAppended, obj);
         }
+
+        internal void Appended(DBObject obj) { Raise(ObjectAppended, obj); }
 
         internal void Raise(ObjectEventHandler handler, DBObject obj)
         {

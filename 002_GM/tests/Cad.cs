@@ -107,13 +107,6 @@ namespace GM.Tests
             return Db.GetObjectId(false, new Handle(handle), 0);
         }
     }
-}
-
-namespace GM.Tests
-{
-    using System;
-    using System.Reflection;
-    using System.Windows.Forms;
 
     static class Palette
     {

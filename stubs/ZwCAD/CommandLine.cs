@@ -181,7 +181,7 @@ namespace ZwCADStandIn
                     if (f.Length == 0 || f[0].StartsWith("#")) { continue; }
                     if (f[0] == "line")
                     {
-                        double[] c = f[1].Split(' ').Concat(f.Skip(2)).SelectMany(s => s.Split(' ')).Select(s => double.Parse(s, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+                        double[] c = f.Skip(1).Select(s => double.Parse(s, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
                         lines.Add(space.AppendEntity(new Line(new Point3d(c[0], c[1], 0), new Point3d(c[2], c[3], 0))));
                     }
                     else if (f[0] == "group")

@@ -1,10 +1,12 @@
 namespace GM.Tests
 {
     using System.Linq;
+    using System.Reflection;
     using System.Windows.Forms;
     using Xunit;
     using ZwSoft.ZwCAD.ApplicationServices;
     using ZwSoft.ZwCAD.DatabaseServices;
+    using ZwSoft.ZwCAD.EditorInput;
     using ZWLibrary;
     using Application = ZwSoft.ZwCAD.ApplicationServices.Application;
 
@@ -83,36 +85,54 @@ namespace GM.Tests
             Assert.Equal(new long[] { 6 }, Cad.Group("Furniture").GetAllEntityIds().Select(id => id.Handle.Value));
         }
 
-        [Fact]
-        public void PasteAsGroupGroupsThePiecesOfThePastedBlock()
+        /// <summary>
+        /// PasteGroup_Cmd.Run behind its licence check (whose box is closed): what Initialize
+        /// keeps, then Evaluate and CleanUp, inside the running command.
+        /// </summary>
+        static bool Paste()
         {
-            Cad.Open();
-            Application.DocumentManager.MdiActiveDocument.Editor.SetImpliedSelection(Ids(4, 5).ToArray());
-            Cad.Run("COPYCLIP");
+            PasteGroup_Cmd cmd = null;
+            Cad.ClosingModalBoxes(() => cmd = new PasteGroup_Cmd());
+            BindingFlags own = BindingFlags.NonPublic | BindingFlags.Instance;
+            typeof(PasteGroup_Cmd).GetField("_last", own).SetValue(cmd, ZwSoft.ZwCAD.Internal.Utils.EntLast());
             Application.SetSystemVariable("CMDNAMES", "GROUP:PASTE");
             try
             {
-                ObjectId last = ZwSoft.ZwCAD.Internal.Utils.EntLast();
-                ResultBuffer cmd = new ResultBuffer();
-                cmd.Add(new TypedValue((int)LispDataType.Text, "._PASTEBLOCK"));
-                Cmd.ExecuteSynchronously(cmd);
-                ObjectId asBlock = ZwSoft.ZwCAD.Internal.Utils.EntLast();
-                Assert.NotEqual(last, asBlock);
-                ObjectIdCollection items;
-                new Block(asBlock).Explode(out items);
-                GroupFactory.Create(items);
-                new Block(asBlock).Erase();
+                if (!(bool)typeof(PasteGroup_Cmd).GetMethod("Evaluate", own).Invoke(cmd, null)) { return false; }
+                typeof(PasteGroup_Cmd).GetMethod("CleanUp", own).Invoke(cmd, null);
+                return true;
             }
             finally
             {
                 Application.SetSystemVariable("CMDNAMES", "");
             }
+        }
+
+        [Fact]
+        public void PasteAsGroupGroupsThePiecesOfThePastedBlock()
+        {
+            Cad.Open();
+            Editor editor = Application.DocumentManager.MdiActiveDocument.Editor;
+            editor.SetImpliedSelection(new ObjectId[0]);
+            Cad.Run("COPYCLIP");
+            string before = Cad.Run("LIST");
+            Assert.False(Paste());
+            Assert.Equal(before, Cad.Run("LIST"));
+
+            editor.SetImpliedSelection(Ids(4, 5).ToArray());
+            Cad.Run("COPYCLIP");
+            Application.SetSystemVariable("CMDNAMES", "GROUP:PASTE");
+            Cmd.Execute("._PASTEBLOCK");
+            Application.SetSystemVariable("CMDNAMES", "");
+            Assert.Contains("BlockReference", Cad.Run("LIST"));
+            new Block(ZwSoft.ZwCAD.Internal.Utils.EntLast()).Erase();
+            Assert.True(Paste());
 
             string list = Cad.Run("LIST");
             Assert.Equal(2, list.Split('\n').Count(l => l.EndsWith(" Line (0,0,0) (10,0,0)")));
             Assert.Equal(2, list.Split('\n').Count(l => l.EndsWith(" Line (10,0,0) (10,10,0)")));
             Assert.DoesNotContain("BlockReference", list);
-            Assert.Contains(" *A4 description=\"\" selectable=True members: F 10", list);
+            Assert.Contains(" *A4 description=\"\" selectable=True members: 10 11", list);
         }
     }
 

@@ -157,6 +157,8 @@ namespace GM.Tests
             grid.Rows.Add();
             grid.Rows[grid.Rows.Count - 1].Cells["ID"].Value = windows.Handle.ToString();
             Assert.Throws<System.ArgumentException>(() => grid.Display(new Model.GroupsDataToDisplay()));
+            Palette.Cell("Doors", "Name").Value = "Entrances";
+            Assert.NotNull(Cad.Group("Entrances"));
         }
 
         [Fact]

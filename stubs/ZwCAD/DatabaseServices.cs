@@ -400,12 +400,16 @@ namespace ZwSoft.ZwCAD.DatabaseServices
     /// <summary>
     /// Its unmanaged form is a handle that the stand-in's native zcedCmd gives back to it.
     /// </summary>
-    public class ResultBuffer
+    public class ResultBuffer : IDisposable
     {
         internal List<TypedValue> Values = new List<TypedValue>();
         private GCHandle _handle;
 
-        ~ResultBuffer() { if (_handle.IsAllocated) _handle.Free(); }
+        public ResultBuffer(params TypedValue[] values) { Values.AddRange(values); }
+
+        ~ResultBuffer() { Dispose(); }
+
+        public void Dispose() { if (_handle.IsAllocated) _handle.Free(); }
 
         public void Add(TypedValue value) { Values.Add(value); }
         public ResultBufferEnumerator GetEnumerator() { return new ResultBufferEnumerator(Values); }

@@ -16,6 +16,10 @@ namespace GM
     {
         public void Initialize()
         {
+            // Read before the licence check, so that Terminate writes back the stored state even
+            // when the module does not start.
+            GM_Module_mem.Initialize();
+
             UserPC.LicenseReader reader = new UserPC.LicenseReader(new Aktywator.GM2024());
             reader.Check();
             License.LicenseStateComponent state = reader.GetState();
@@ -23,8 +27,6 @@ namespace GM
             if (!state.IsActive()) { NoLicense.Run(); return; }
             // An expiring license only warns, and startup continues.
             if (state is License.ExpiringState) { ExpiringLicense.Run(); }
-
-            GM_Module_mem.Initialize();
 
             // The instance is created before the static Init calls.
             new GM_Reactors();

@@ -83,12 +83,16 @@ namespace GM
             // The lock keeps modification events raised during the refresh from updating the panel
             // again.
             GM_Mediator.Lock();
+            try
+            {
+                var ids = e.AddedObjects.Add(e.Selection);
 
-            var ids = e.AddedObjects.Add(e.Selection);
-
-            GM_Panel.RefreshSelection(ids);
-
-            GM_Mediator.UnLock();
+                GM_Panel.RefreshSelection(ids);
+            }
+            finally
+            {
+                GM_Mediator.UnLock();
+            }
         }
 
         static void OnObjectSelectedRemove(object sender, SelectionRemovedEventArgs e)
@@ -136,8 +140,14 @@ namespace GM
                     if (dic.ObjectId.Equals(db.GroupDictionaryId)) return;
                     if (dic.Count == 0) return;
                     GM_Mediator.Lock();
-                    GM_Mediator.Update();
-                    GM_Mediator.UnLock();
+                    try
+                    {
+                        GM_Mediator.Update();
+                    }
+                    finally
+                    {
+                        GM_Mediator.UnLock();
+                    }
                 }else if ((object)e.DBObject is Group)
                 {
                     // This repeats the lock check made on entry to the method.
@@ -146,8 +156,14 @@ namespace GM
                     Group g = (Group)(object)e.DBObject;
 
                     GM_Mediator.Lock();
-                    GM_Mediator.UpdateView(g);
-                    GM_Mediator.UnLock();
+                    try
+                    {
+                        GM_Mediator.UpdateView(g);
+                    }
+                    finally
+                    {
+                        GM_Mediator.UnLock();
+                    }
                 }
                     
             }
@@ -170,8 +186,14 @@ namespace GM
                 if ((object)obj is Group)
                 {
                     GM_Mediator.Lock();
-                    GM_Mediator.Created((Group)(object)obj);
-                    GM_Mediator.UnLock();
+                    try
+                    {
+                        GM_Mediator.Created((Group)(object)obj);
+                    }
+                    finally
+                    {
+                        GM_Mediator.UnLock();
+                    }
                 }
                     
             }

@@ -27,19 +27,24 @@ namespace GM
             if (_lic.GetState().IsActive() == false) return;
 
             Init();
-            var doc = Application.DocumentManager.MdiActiveDocument;
-            using (doc.LockDocument())
+            try
             {
-                foreach (ObjectId group in _groups)
+                var doc = Application.DocumentManager.MdiActiveDocument;
+                using (doc.LockDocument())
                 {
-                    GroupExpander.Explode(GroupFactory.Get(group));
+                    foreach (ObjectId group in _groups)
+                    {
+                        GroupExpander.Explode(GroupFactory.Get(group));
+                    }
                 }
             }
-
-            // Unlike the creator command, this path has no try or finally, so an exception while
-            // exploding skips Finalize and leaves the mediator locked.
-            Finalize();
-            GM_Mediator.Update();
+            finally
+            {
+                // As in the creator command, an exception while exploding still unlocks the
+                // mediator and refreshes the panels.
+                Finalize();
+                GM_Mediator.Update();
+            }
         }
 
         protected override void Finalize()

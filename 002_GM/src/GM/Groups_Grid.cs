@@ -61,12 +61,14 @@ namespace GM
         /// <summary>
         /// While _isInitializing is set, cell and selection events are ignored, so filling cells
         /// here never writes back to the drawing. Rows whose group is missing from datas are kept,
-        /// not removed.
+        /// not removed. The flag is cleared and the progress bar stopped even when filling fails.
         /// </summary>
         public void Display(GroupsDataToDisplay datas)
         {
             _isInitializing = true;
                 ZWLibrary.ProgressBar prgrBar = new ZWLibrary.ProgressBar("", datas.Count);
+            try
+            {
                 Dictionary<ObjectId, int> ids = GetIdsMap();
                 foreach(GroupDataToDisplay data in datas)
                 {
@@ -80,8 +82,12 @@ namespace GM
                         Insert(data);
                     }
                 }
+            }
+            finally
+            {
                 prgrBar.Stop();
-            _isInitializing = false;
+                _isInitializing = false;
+            }
         }
 
         /// <summary>
@@ -474,7 +480,7 @@ namespace GM
             try
             {
                 // Starts one past the last row. If no group matches, top stays equal to
-                // Rows.Count, the indexer throws, and the catch prints the error.
+                // Rows.Count and nothing is scrolled.
                 int top = Rows.Count;
                 Dictionary<ObjectId, int> ids = GetIdsMap();
                 foreach(ObjectId gId in groups)
@@ -488,7 +494,7 @@ namespace GM
                         if(top > row) { top = row; }
                     }
                 }
-                if (!Rows[top].Cells[1].Displayed) { FirstDisplayedScrollingRowIndex = top; }
+                if (top < Rows.Count && !Rows[top].Cells[1].Displayed) { FirstDisplayedScrollingRowIndex = top; }
             }
             catch(Exception e)
             {

@@ -76,7 +76,9 @@ namespace GM
 
         private bool joinAsGroup()
         {
-            // Always reports success, so CleanUp always runs afterward.
+            // Nothing was exploded when nothing was pasted or the last entity is no block; then
+            // CleanUp must not erase it.
+            if (_items == null) { return false; }
             GroupFactory.Create(_items);
             return true;
         }

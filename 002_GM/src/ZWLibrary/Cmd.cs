@@ -15,14 +15,14 @@ namespace ZWLibrary
         public const int RT3DPOINT = 5009;
 
         /// <summary>
-        /// Queues the string on the active document and then blocks until the command finishes; any
-        /// exception is printed together with the command text.
+        /// Runs the string's words through the native command call and then blocks until the
+        /// command finishes; any exception is printed together with the command text.
         /// </summary>
         internal static void Execute(string p)
         {
             try
             {
-                Application.DocumentManager.MdiActiveDocument.SendStringToExecute(p, true, false, true);
+                Command(new ResultBuffer(System.Array.ConvertAll(p.Split(' '), word => new TypedValue(RTSTR, word))));
                 waitToTheEnd(p);
             }
             catch (System.Exception err)
@@ -41,9 +41,11 @@ namespace ZWLibrary
         {
             while (CmdNames.Has(p))
             {
-                ResultBuffer args = new ResultBuffer();
-                args.Add(new TypedValue(RTSTR, "\\"));
-                acedCmd(args.UnmanagedObject);
+                using (ResultBuffer args = new ResultBuffer())
+                {
+                    args.Add(new TypedValue(RTSTR, "\\"));
+                    acedCmd(args.UnmanagedObject);
+                }
             }
         }
 

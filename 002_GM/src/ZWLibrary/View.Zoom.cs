@@ -181,12 +181,9 @@ namespace ZWLibrary
                     {
                         rWidth = view.Width;
                         rHeight = view.Height;
-                        // With a factor of zero the centre is converted to display coordinates.
-                        // With a non-zero factor it is used as given.
-                        if (dFactor == 0.0)
-                        {
-                            pCenter = pCenter.TransformBy(matWCS2DCS);
-                        }
+                        // The centre is given in world coordinates and converted to display
+                        // coordinates, whatever the factor.
+                        pCenter = pCenter.TransformBy(matWCS2DCS);
                         pNewCentPt = new Point2d(pCenter.X, pCenter.Y);
                     }
                     else

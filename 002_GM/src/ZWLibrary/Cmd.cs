@@ -22,7 +22,10 @@ namespace ZWLibrary
         {
             try
             {
-                Command(new ResultBuffer(System.Array.ConvertAll(p.Split(' '), word => new TypedValue(RTSTR, word))));
+                using (ResultBuffer args = new ResultBuffer(System.Array.ConvertAll(p.Split(' '), word => new TypedValue(RTSTR, word))))
+                {
+                    Command(args);
+                }
                 waitToTheEnd(p);
             }
             catch (System.Exception err)

@@ -3,7 +3,6 @@ using ZwSoft.ZwCAD.Runtime;
 using ZwSoft.ZwCAD.EditorInput;
 
 using ZwSoft.ZwCAD.DatabaseServices;
-using gmDatabase = ZwSoft.ZwCAD.DatabaseServices;
 using ZWLibrary;
 
 namespace GM

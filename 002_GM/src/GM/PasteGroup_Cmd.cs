@@ -7,7 +7,6 @@ using ZwSoft.ZwCAD.EditorInput;
 using ZwSoft.ZwCAD.ApplicationServices;
 
 using ZwSoft.ZwCAD.Geometry;
-using gmDatabase = ZwSoft.ZwCAD.DatabaseServices;
 
 
 namespace GM

@@ -2,13 +2,11 @@ using System;
 using ZwSoft.ZwCAD.ApplicationServices;
 using ZwSoft.ZwCAD.DatabaseServices;
 
-using Cadexception = ZwSoft.ZwCAD.Runtime.Exception;
 using Exception = System.Exception;
 using ZwSoft.ZwCAD.EditorInput;
 
 using ZWLibrary;
 
-using csly = ZwSoft.ZwCAD.ApplicationServices;
 using GM.Model;
 using Library;
 

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using ZwSoft.ZwCAD.DatabaseServices;
-using st = QUATEZO.stringExtender;
 
 
 namespace GM.Model

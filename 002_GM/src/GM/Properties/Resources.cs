@@ -7,7 +7,6 @@ using ZwSoft.ZwCAD.Windows;
 
 using GM.Services;
 using ZWLibrary;
-using st = QUATEZO.stringExtender;
 
 
 namespace GM.Properties

@@ -181,10 +181,9 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 
     public struct DBDictionaryEntry
     {
-        public ObjectId m_value;
-        public DBDictionaryEntry(string key, ObjectId value) { Key = key; m_value = value; }
+        public DBDictionaryEntry(string key, ObjectId value) { Key = key; Value = value; }
         public string Key { get; }
-        public ObjectId Value { get { return m_value; } }
+        public ObjectId Value { get; }
     }
 
     public class DBDictionary : DBObject, IEnumerable<DBDictionaryEntry>

@@ -37,7 +37,7 @@ namespace GM.Model
                 foreach ( DBDictionaryEntry entry in
                                               ( DBDictionary )tr.GetObject( db.GroupDictionaryId, OpenMode.ForRead ) )
                 {
-                    ObjectId id = entry.m_value;
+                    ObjectId id = entry.Value;
                     coll.Add( id );
                 }
 

@@ -21,7 +21,7 @@ namespace RalbeTia
 
             try
             {
-                DBOperationStatus res = db.Lock(_request.code.ToString());
+                db.Lock(_request.code.ToString());
             }
             catch (System.Exception e)
             {

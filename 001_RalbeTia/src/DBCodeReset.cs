@@ -20,7 +20,7 @@ namespace RalbeTia
 
             try
             {
-                DBOperationStatus ret = db.Reset(_request.code.ToString());
+                db.Reset(_request.code.ToString());
             }
             catch (System.Exception e)
             {

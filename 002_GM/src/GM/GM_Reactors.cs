@@ -126,14 +126,14 @@ namespace GM
                 if (e.DBObject == null)
                     return;
 
-                if ((object)e.DBObject is DBDictionary)
+                if (e.DBObject is DBDictionary)
                 {
                     Database db = (Database)sender;
 
                     if (db == null)
                         return;
 
-                    DBDictionary dic = (DBDictionary)(object)e.DBObject;
+                    DBDictionary dic = (DBDictionary)e.DBObject;
 
                     // Changes to the group dictionary itself, and to empty dictionaries, do not
                     // trigger a full update.
@@ -148,12 +148,12 @@ namespace GM
                     {
                         GM_Mediator.UnLock();
                     }
-                }else if ((object)e.DBObject is Group)
+                }else if (e.DBObject is Group)
                 {
                     // This repeats the lock check made on entry to the method.
                     if (GM_Mediator.IsLocked()) return;
 
-                    Group g = (Group)(object)e.DBObject;
+                    Group g = (Group)e.DBObject;
 
                     GM_Mediator.Lock();
                     try
@@ -183,12 +183,12 @@ namespace GM
                 DBObject obj = e.DBObject;
 
                 // Only appended groups are forwarded; other new objects are ignored.
-                if ((object)obj is Group)
+                if (obj is Group)
                 {
                     GM_Mediator.Lock();
                     try
                     {
-                        GM_Mediator.Created((Group)(object)obj);
+                        GM_Mediator.Created((Group)obj);
                     }
                     finally
                     {
@@ -211,8 +211,8 @@ namespace GM
                 DBObject obj = e.DBObject;
 
                 // Unlike the other handlers, this one does not check or take the mediator lock.
-                if ((object)obj is Group)
-                    GM_Mediator.Erased((Group)(object)obj);
+                if (obj is Group)
+                    GM_Mediator.Erased((Group)obj);
             }
             catch (Exception ex)
             {

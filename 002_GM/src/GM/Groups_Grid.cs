@@ -117,8 +117,6 @@ namespace GM
         /// </summary>
         void Update(int row, GroupDataToDisplay data)
         {
-            String name = data.Name;
-
             Rows[row].Cells[ID_NAME].Value = data.Id.Handle.ToString();
 
             Rows[row].Cells[NAME].Value = data.Name;
@@ -211,9 +209,6 @@ namespace GM
         {
             try
             {
-                Boolean isnew = group.IsNewObject;
-                String name = group.Name;
-
 	            row.Cells[NAME].Value = group.Name;
 	            row.Cells[DESCRIPTION].Value = group.Description;
 	            row.Cells[SELECTABLE].Value = group.Selectable;

@@ -21,8 +21,7 @@ namespace GM
         }
 
         /// <summary>
-        /// Does nothing without an active license or with an empty pick. Every group id is cast to
-        /// ObjectId.
+        /// Does nothing without an active license or with an empty pick.
         /// </summary>
         protected override void Evaluate()
         {
@@ -31,9 +30,9 @@ namespace GM
             if (_items == null || _items.Count == 0){return; }
             using (DocumentLock loc = Application.DocumentManager.MdiActiveDocument.LockDocument())
             {
-                foreach (object gId in _groups)
+                foreach (ObjectId gId in _groups)
                 {
-                    GroupExpander.Exclude(GroupFactory.Get((ObjectId)gId), _items);
+                    GroupExpander.Exclude(GroupFactory.Get(gId), _items);
                 }
             }
             Finalize();

@@ -54,13 +54,11 @@ namespace ZWLibrary
         /// </summary>
         internal static double Width(this Extents3d ext)
         {
-            Extents3d ed = ext;
-            return ed.MaxPoint.X - ed.MinPoint.X;
+            return ext.MaxPoint.X - ext.MinPoint.X;
         }
         internal static double Height(this Extents3d ext)
         {
-            Extents3d ed = ext;
-            return ed.MaxPoint.Y - ed.MinPoint.Y;
+            return ext.MaxPoint.Y - ext.MinPoint.Y;
         }
     }
 }

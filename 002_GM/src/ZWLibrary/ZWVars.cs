@@ -20,8 +20,7 @@ namespace ZWLibrary
 
         internal PickStyle()
         {
-            int res = new ZWVariable(_NAME).GetAsInt();
-            _mem = (modes)res;
+            _mem = (modes)new ZWVariable(_NAME).GetAsInt();
         }
         internal void SetMode(modes mode)
         {

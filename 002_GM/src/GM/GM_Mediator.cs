@@ -18,7 +18,7 @@ namespace GM
         /// </summary>
         public static List<IMediable> _mediables                = new List<IMediable>();
         private static bool _isEvaluating                       = false;
-        private static bool _isPanelDidsabled                    = false;
+        private static bool _isPanelDisabled                    = false;
 
         public static void Update()
         {
@@ -84,18 +84,18 @@ namespace GM
         internal static void Disable()
         {
             GM_Module_mem.Disable();
-            _isPanelDidsabled = true;
+            _isPanelDisabled = true;
         }
 
         internal static bool IsPanelDisabled()
         {
-            return _isPanelDidsabled;
+            return _isPanelDisabled;
         }
 
         internal static void Enable()
         {
             GM_Module_mem.Enable();
-            _isPanelDidsabled = false;
+            _isPanelDisabled = false;
         }
 
         internal static void Erased(Group group)

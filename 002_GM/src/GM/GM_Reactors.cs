@@ -14,7 +14,7 @@ namespace GM
     /// </summary>
     public class GM_Reactors
     {
-        static bool _isRuning;
+        static bool _isRunning;
 
         public GM_Reactors() { }
 
@@ -220,16 +220,16 @@ namespace GM
             }
         }
 
-        public static bool IsRuning
+        public static bool IsRunning
         {
             get
             {
-                return _isRuning;
+                return _isRunning;
             }
 
             set
             {
-                _isRuning = value;
+                _isRunning = value;
             }
         }
     }

@@ -224,7 +224,7 @@ namespace GM
         /// defaults: the hidden ID column first, then name, selectable and description, in that
         /// order.
         /// </summary>
-        public void InitGoupColumns()
+        public void InitGroupColumns()
         {
             if (Groups_ColumnState_mem.IsInitialized()) { foreach (DataGridViewColumn col in Groups_ColumnState_mem.Get()) { Columns.Add(col); } }
             else
@@ -319,7 +319,7 @@ namespace GM
                 }
                 else if (cell.ColumnIndex == Columns[DESCRIPTION].Index)
                 {
-                    ReSetDescription(cell);
+                    ResetDescription(cell);
                 }
                 GM_Mediator.UnLock();
             }
@@ -362,13 +362,13 @@ namespace GM
         }
 
         /// <summary>
-        /// IsRuning is raised for the whole rename and cleared in finally, including the early
+        /// IsRunning is raised for the whole rename and cleared in finally, including the early
         /// return on a null value. Names that fail NameIsValid are ignored, and the cell keeps the
         /// rejected text.
         /// </summary>
         public void ResetName(DataGridViewCell cell)
         {
-            GM_Reactors.IsRuning = true;
+            GM_Reactors.IsRunning = true;
                 try
                 {
                     if (cell.Value == null) { return ; }
@@ -388,22 +388,22 @@ namespace GM
                 }
                 finally
                 {
-                    GM_Reactors.IsRuning = false;
+                    GM_Reactors.IsRunning = false;
                 }
         }
 
         /// <summary>
-        /// IsRuning is cleared on every path: the null-group return, a normal finish and a caught
+        /// IsRunning is cleared on every path: the null-group return, a normal finish and a caught
         /// exception.
         /// </summary>
-        public void ReSetDescription(DataGridViewCell cell)
+        public void ResetDescription(DataGridViewCell cell)
         {
-            GM_Reactors.IsRuning = true;
+            GM_Reactors.IsRunning = true;
 
                 try
                 {
                     Group gr = GroupFactory.Get(GetId(cell));
-                    if (gr == null) { GM_Reactors.IsRuning = false; return; }
+                    if (gr == null) { GM_Reactors.IsRunning = false; return; }
 
                     GroupExpander.SetDescription(gr, cell.Value.ToString());
                 }
@@ -411,7 +411,7 @@ namespace GM
                 {
                     ZWPrinter.Print(e);
                 }
-            GM_Reactors.IsRuning = false;
+            GM_Reactors.IsRunning = false;
             return;
         }
 
@@ -419,13 +419,13 @@ namespace GM
         {
             using (DocumentLock loc = ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.LockDocument())
             {
-                GM_Reactors.IsRuning = true;
+                GM_Reactors.IsRunning = true;
                 GM_Mediator.Lock();
 
                 try
                 {
                     Group gr = GroupFactory.Get(GetId(cell));
-                    if (gr == null) { GM_Reactors.IsRuning = false; return; }
+                    if (gr == null) { GM_Reactors.IsRunning = false; return; }
 
                     GroupExpander.SetSelectable(gr, (Boolean)cell.Value);
                 }
@@ -436,7 +436,7 @@ namespace GM
                 finally
                 {
                     GM_Mediator.UnLock();
-                    GM_Reactors.IsRuning = false;
+                    GM_Reactors.IsRunning = false;
                 }
             }
         }

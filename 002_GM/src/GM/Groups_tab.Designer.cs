@@ -250,7 +250,7 @@ namespace GM
         #endregion
 
         /// <summary>
-        /// The grid has no columns until the constructor calls InitGoupColumns. The handlers that
+        /// The grid has no columns until the constructor calls InitGroupColumns. The handlers that
         /// look up the SELECTABLE column depend on that call.
         /// </summary>
         private Groups_Grid _groups_grid;

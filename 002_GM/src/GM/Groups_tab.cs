@@ -21,7 +21,7 @@ namespace GM
 
             // The columns must exist before any grid event handler runs, because those handlers
             // look up the SELECTABLE column by name.
-            _groups_grid.InitGoupColumns();
+            _groups_grid.InitGroupColumns();
 
             _toolTip.SetToolTip( this._create_img, GMText.Get( "IDS_CreateGroupButtonTooltip" ) );
             _toolTip.SetToolTip( this._explode_img, GMText.Get( "IDS_ExplodeGroupButtonTooltip" ) );

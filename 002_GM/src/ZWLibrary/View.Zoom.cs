@@ -24,7 +24,7 @@ namespace ZWLibrary
 
             var ext = ids.GeometricExtents();
 
-            Extends(ext);
+            Extents(ext);
         }
 
         /// <summary>
@@ -48,7 +48,7 @@ namespace ZWLibrary
         /// measured in the view plane. For example, eye extents (0,0)-(10,4) give width 10, height
         /// 4 and centre (5,2).
         /// </summary>
-        internal static void Extends(Extents3d ext)
+        internal static void Extents(Extents3d ext)
         {
             var doc = Application.DocumentManager.MdiActiveDocument;
             var ed = doc.Editor;

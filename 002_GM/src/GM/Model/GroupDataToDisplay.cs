@@ -20,13 +20,13 @@ namespace GM.Model
 
             // A non-Group object gives null here and leaves Name and Description null and
             // Selectable false. Id is still set.
-            Group layer = tr.GetObject( groupId, OpenMode.ForRead ) as Group;
+            Group group = tr.GetObject( groupId, OpenMode.ForRead ) as Group;
 
-            if( layer == null ) return;
+            if( group == null ) return;
 
-            Description = layer.Description;
-            Selectable = layer.Selectable;
-            Name = layer.Name;
+            Description = group.Description;
+            Selectable = group.Selectable;
+            Name = group.Name;
         }
     }
 }

@@ -55,7 +55,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         public ObjectId Id { get { return ObjectId; } }
         public bool IsErased { get; private set; }
         public bool IsReadEnabled { get { return OpenCount > 0; } }
-        public bool IsNewObject { get; internal set; }
 
         public void Erase()
         {
@@ -358,7 +357,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 
         public void AddNewlyCreatedDBObject(DBObject obj, bool add)
         {
-            obj.IsNewObject = add;
             Open(obj, true);
         }
 
@@ -372,7 +370,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         public void Commit()
         {
             foreach (DBObject obj in _written.Where(o => !o.IsErased && o.Db != null)) { obj.Db.Modified(obj); }
-            foreach (DBObject obj in _written) { obj.IsNewObject = false; }
             Dispose();
         }
 

@@ -1,5 +1,5 @@
 // Stand-in for the CAD host's application API (ZwSoft.ZwCAD.ApplicationServices): the document
-// manager, documents and system variables. Only the members that the 002_GM files call, and
+// manager, documents and system variables. Only the members that the GM files call, and
 // Open, which the stand-in host uses to open a drawing.
 namespace ZwSoft.ZwCAD.ApplicationServices
 {

@@ -1,6 +1,6 @@
 // Stand-in for the CAD host's drawing database (ZwSoft.ZwCAD.DatabaseServices), held in memory:
 // objects with handles, the group dictionary, transactions, lines, block references and groups.
-// Only the members that the 002_GM files call, and what the stand-in itself needs.
+// Only the members that the GM files call, and what the stand-in itself needs.
 namespace ZwSoft.ZwCAD.DatabaseServices
 {
     using System;

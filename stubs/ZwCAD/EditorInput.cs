@@ -1,6 +1,6 @@
 // Stand-in for the CAD host's editor (ZwSoft.ZwCAD.EditorInput): the command line's messages,
 // selection prompts answered on standard input, the pickfirst set and the current view. Only the
-// members that the 002_GM files call.
+// members that the GM files call.
 namespace ZwSoft.ZwCAD.EditorInput
 {
     using System;

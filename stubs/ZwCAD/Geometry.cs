@@ -1,5 +1,5 @@
 // Stand-in for the CAD host's geometry API (ZwSoft.ZwCAD.Geometry): points, vectors, 4x4
-// matrices and extents doing real geometry. Only the members that the 002_GM files call.
+// matrices and extents doing real geometry. Only the members that the GM files call.
 namespace ZwSoft.ZwCAD.Geometry
 {
     using System;

@@ -1,5 +1,5 @@
 // Stand-in for the CAD host's runtime API (ZwSoft.ZwCAD.Runtime): the plug-in interface, the
-// command attribute and the host's exception. Only the members that the 002_GM files call.
+// command attribute and the host's exception. Only the members that the GM files call.
 namespace ZwSoft.ZwCAD.Runtime
 {
     public enum ErrorStatus

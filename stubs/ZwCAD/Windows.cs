@@ -1,6 +1,6 @@
 // Stand-in for the CAD host's palette window (ZwSoft.ZwCAD.Windows), shown as a Windows Forms
 // window with one tab per added control. Its close button hides it and raises StateChanged with
-// Hide. Only the members that the 002_GM files call.
+// Hide. Only the members that the GM files call.
 namespace ZwSoft.ZwCAD.Windows
 {
     using System;

@@ -206,7 +206,7 @@ namespace GM.Tests
             Cad.Grid.ClearSelection();
 
             Cad.Run("SELECT", "7\n");
-            Assert.Equal(0, Cad.Grid.SelectedCells.Count);
+            Assert.Empty(Cad.Grid.SelectedCells);
             Cad.Run("SELECT", "P\n");
 
             Assert.Equal(new[] { "Windows" }, Cad.Grid.SelectedCells.Cast<DataGridViewCell>().Select(c => (string)c.OwningRow.Cells["Name"].Value).Distinct());

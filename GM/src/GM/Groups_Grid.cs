@@ -66,7 +66,7 @@ namespace GM
         public void Display(GroupsDataToDisplay datas)
         {
             _isInitializing = true;
-                ZWLibrary.ProgressBar prgrBar = new ZWLibrary.ProgressBar("", datas.Count);
+            ZWLibrary.ProgressBar prgrBar = new ZWLibrary.ProgressBar("", datas.Count);
             try
             {
                 Dictionary<ObjectId, int> ids = GetIdsMap();
